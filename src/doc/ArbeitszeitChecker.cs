@@ -64,6 +64,23 @@ namespace ArbeitszeitChecker
             }
             return new List<timeStamp>();
         }
+
+        public void saveCSV(List<timeStamp> timeStamps)
+        {
+            // Write all data, one line per stamp, the end stays empty while checked in
+            List<String> lines = new List<String>();
+
+            foreach (timeStamp stamp in timeStamps)
+            {
+                //"13.9.2020;15:29;17:2" or "13.9.2020;15:29;"
+                String line = stamp.m_timeIn.Day + "." + stamp.m_timeIn.Month + "." + stamp.m_timeIn.Year + ";" + stamp.m_timeIn.Hour + ":" + stamp.m_timeIn.Minute + ";";
+                if (stamp.isSetTimeOut())
+                    line += stamp.m_timeOut.Hour + ":" + stamp.m_timeOut.Minute;
+                lines.Add(line);
+            }
+
+            System.IO.File.WriteAllLines(m_filename, lines);
+        }
     }
 
     public class timeStamp
