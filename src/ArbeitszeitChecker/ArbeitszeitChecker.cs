@@ -16,10 +16,19 @@ namespace ArbeitszeitChecker
         public Settings()
         {
             InitializeComponent();
+            mPathTextBox.Text = settingsData.getInstance().mFilepath;
+        }
+
+        private void mPathButton_Click(object sender, RoutedEventArgs e)
+        {
+            OpenFileDialog dialog = new OpenFileDialog();
+            if (dialog.ShowDialog() == true)
+                mPathTextBox.Text = dialog.FileName;
         }
 
         private void mOk_Click(object sender, RoutedEventArgs e)
         {
+            settingsData.getInstance().mFilepath = mPathTextBox.Text;
             Close();
         }
         private void mCancelButton_Click(object sender, RoutedEventArgs e)
@@ -38,7 +47,7 @@ namespace ArbeitszeitChecker
             }
             return m_instance;
         }
-        public String mFilepath { get; set; }
+        public String mFilepath { get; set; } = timeStampManager.m_filename;
     }
 
     /// <summary>

@@ -221,7 +221,7 @@ namespace ArbeitszeitChecker
     {
         // Singelton
 
-        private const string m_filename = @"./workTime.csv";
+        public const string m_filename = @"./workTime.csv";
         private static timeStampManager m_instance;
         private List<timeStamp> m_timeStampList;
 
@@ -233,7 +233,7 @@ namespace ArbeitszeitChecker
             {
                 m_instance = new timeStampManager();
                 m_instance.m_timeStampList = new List<timeStamp>();
-                CSVHandle handle = new CSVHandle(m_filename);
+                CSVHandle handle = new CSVHandle(settingsData.getInstance().mFilepath);
                 m_instance.addTimeStampList(handle.loadCSV());
             }
             return m_instance;
@@ -244,7 +244,7 @@ namespace ArbeitszeitChecker
 
         public void save()
         {
-            CSVHandle handle = new CSVHandle(m_filename);
+            CSVHandle handle = new CSVHandle(settingsData.getInstance().mFilepath);
             handle.saveCSV(this.m_timeStampList);
         }
 
