@@ -117,7 +117,7 @@ namespace ArbeitszeitChecker
             else
                 endTime = "";
 
-            TimeSpan timeSpan = stamp.m_timeOut.Subtract(stamp.m_timeIn);
+            TimeSpan timeSpan = stamp.getWorkTime();
             String duration="";
             String roundedTimeDuration = "";
 
