@@ -119,8 +119,7 @@ namespace ArbeitszeitChecker
             {
                 return new TimeSpan(0, 0, 0);
             }
-            TimeSpan workTime = m_timeOut.Subtract(m_timeIn);
-            return workTime;
+            return m_timeOut.Subtract(m_timeIn);
         }
 
         public virtual TimeSpan getWorkTimeRound()
@@ -130,8 +129,7 @@ namespace ArbeitszeitChecker
                 return new TimeSpan(0, 0, 0);
             }
             TimeSpan workTime = m_timeOut.Subtract(m_timeIn);
-            TimeSpan roundedTimeSpan = getRoundedValue(workTime);
-            return roundedTimeSpan;
+            return getRoundedValue(workTime);
         }
 
         protected TimeSpan getRoundedValue(TimeSpan unroundedTime)
@@ -187,8 +185,7 @@ namespace ArbeitszeitChecker
                     hours++;
                 }
             }
-            TimeSpan time = new TimeSpan(hours, minutes, 0);
-            return time;
+            return new TimeSpan(hours, minutes, 0);
         }
     }
 
@@ -288,8 +285,7 @@ namespace ArbeitszeitChecker
                     }
                 }
             }
-            timeStampIterator iterator = new timeStampIterator(timeStampListByMonthAndYear);
-            return iterator;
+            return new timeStampIterator(timeStampListByMonthAndYear);
         }
         
         public workDayIterator getWorkDayIterator(int month, int year)
@@ -408,8 +404,6 @@ namespace ArbeitszeitChecker
         
         public static workDay getWorkDay(List<timeStamp> timeStampsOfTheDay)
         {
-            workDay workDay;
-
             // sort the timestamps by time (hour)
             timeStamp buffer;
             for (int i = 0; i < timeStampsOfTheDay.Count; i++)
@@ -434,9 +428,7 @@ namespace ArbeitszeitChecker
                 daypause = daypause.Add(pauseBetweenStamps);
             }
 
-            workDay = new workDay(dayTimeStart, dayTimeEnd, daypause);
-
-            return workDay;
+            return new workDay(dayTimeStart, dayTimeEnd, daypause);
         }
 
         public override TimeSpan getWorkTime()

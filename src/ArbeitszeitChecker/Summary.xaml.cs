@@ -94,8 +94,7 @@ namespace ArbeitszeitChecker
                 roundedTimeDuration = durationRounded.Hours + ":" + durationRounded.Minutes;
             }
 
-            ListItem item = new ListItem { day = day , startTime = startTime, endTime = endTime, rest = "0", duration = duration, durationRounded=roundedTimeDuration };
-            return item;
+            return new ListItem { day = day , startTime = startTime, endTime = endTime, rest = "0", duration = duration, durationRounded=roundedTimeDuration };
         }
 
         #region convert
@@ -134,8 +133,7 @@ namespace ArbeitszeitChecker
 
             String rest = workTime.m_pause.Hours + ":" + workTime.m_pause.Minutes;
 
-            ListItem item = new ListItem { day = day, startTime = startTime, endTime = endTime, rest = rest, duration = duration, durationRounded = durationRound };
-            return item;
+            return new ListItem { day = day, startTime = startTime, endTime = endTime, rest = rest, duration = duration, durationRounded = durationRound };
         }
 
         private ListItem convertDay(DateTime startTime, DateTime endTime, TimeSpan rest, TimeSpan duration)
@@ -166,8 +164,7 @@ namespace ArbeitszeitChecker
                 roundedTime = roundedValue.Hours + ":" + roundedValue.Minutes;
             }
 
-            ListItem item = new ListItem { day = day,startTime = sTime, endTime = eTime, rest = restTime, duration = timeDuration, durationRounded = roundedTime };
-            return item;
+            return new ListItem { day = day,startTime = sTime, endTime = eTime, rest = restTime, duration = timeDuration, durationRounded = roundedTime };
         }
         #endregion
 
@@ -224,8 +221,7 @@ namespace ArbeitszeitChecker
                     hours++;
                 }
             }
-            TimeSpan time = new TimeSpan(hours, minutes, 0);
-            return time;
+            return new TimeSpan(hours, minutes, 0);
         }
 
         private void DisplayViewChanged(object sender, RoutedEventArgs e)
